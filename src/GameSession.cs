@@ -71,6 +71,7 @@ public class GameSession : MonoBehaviour
     private void TakeLife()
     {
         playerLive--;
+        livesText.text = playerLive.ToString();
         UpdateLifeDisplay();
         int currentSceneIndex = SceneManager.GetActiveScene().buildIndex;
         SceneManager.LoadScene(currentSceneIndex);
