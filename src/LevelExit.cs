@@ -9,6 +9,7 @@ public class LevelExit : MonoBehaviour
     [SerializeField] private AudioClip teleportSFX;
 
     private PlayerController controller;
+    private bool isExiting = false;
 
     // Start is called before the first frame update
     void Start()
@@ -19,8 +20,10 @@ public class LevelExit : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag=="User")
+        // Body and feet colliders both enter the trigger; the flag keeps it to one load.
+        if (other.tag=="User" && !isExiting)
         {
+            isExiting = true;
             StartCoroutine(LoadNextLevel());
         }
     }
