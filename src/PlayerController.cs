@@ -63,10 +63,9 @@ public class PlayerController : MonoBehaviour
             // Zero gravity on a ladder keeps the player still when no vertical input is given.
             playerRigidbody.gravityScale = 0f;
 
-            // Despite the name this tests vertical speed: the climb animation plays only while
-            // moving up or down.
-            bool playerHasHorizontalSpeed = Mathf.Abs(playerRigidbody.velocity.y) > Mathf.Epsilon;
-            PlayerLadderClimbingAnimation(playerHasHorizontalSpeed);
+            // The climb animation plays only while moving up or down.
+            bool playerHasVerticalSpeed = Mathf.Abs(playerRigidbody.velocity.y) > Mathf.Epsilon;
+            PlayerLadderClimbingAnimation(playerHasVerticalSpeed);
 
 
         }
